@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Resets the engine, builds the scene on a fresh save folder and runs the first frame; every test ends with no error logged.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string saves = Path.Combine(Path.GetTempPath(), "space-miner-tests", Guid.NewGuid().ToString("N"));
+    protected readonly Host host;
+
+    protected GameTest()
+    {
+        UnityEngine.Random.InitState(7);
+        host = new Host(saves);
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(StandIn.Errors);
+        Directory.Delete(saves, true);
+    }
+
+    protected GameObject Root { get { return host.Root; } }
+    protected SaveMan Save { get { return Root.GetComponent<SaveMan>(); } }
+    protected InvMan Inv { get { return Root.GetComponent<InvMan>(); } }
+    protected PlMan Ship { get { return GameObject.Find("LvMan/player").GetComponent<PlMan>(); } }
+
+    protected string SaveFile(int file) { return Path.Combine(saves, "savedGame" + file + ".gd"); }
+
+    protected void Click(string path) { Assert.Null(host.Click(path)); }
+
+    protected static void Wait(float seconds) { StandIn.Run(seconds); }
+
+    protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+
+    protected static string Text(string path) { return Find<Text>(path).text; }
+
+    /// <summary>The notes on screen, pending removal included.</summary>
+    protected string[] Notes()
+    {
+        return Root.transform.Find("Menu/NoteHolder").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+    }
+
+    /// <summary>A new game on slot 1, played until the first quest has set the hull and opened its log.</summary>
+    protected void StartGame()
+    {
+        Click("Play/BtnStart");
+        Wait(1);
+    }
+}
