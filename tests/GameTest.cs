@@ -22,7 +22,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Assert.Empty(StandIn.Errors);
-        Directory.Delete(saves, true);
+        if (Directory.Exists(saves)) Directory.Delete(saves, true);
     }
 
     protected GameObject Root { get { return host.Root; } }
@@ -30,15 +30,25 @@ public abstract class GameTest : IDisposable
     protected InvMan Inv { get { return Root.GetComponent<InvMan>(); } }
     protected PlMan Ship { get { return GameObject.Find("LvMan/player").GetComponent<PlMan>(); } }
 
-    protected string SaveFile(int file) { return Path.Combine(saves, "savedGame" + file + ".gd"); }
+    protected string SaveFile(int file) { return Path.Combine(Application.persistentDataPath, "savedGame" + file + ".gd"); }
 
     protected void Click(string path) { Assert.Null(host.Click(path)); }
 
     protected static void Wait(float seconds) { StandIn.Run(seconds); }
 
-    protected static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+    /// <summary>The first object under the scene whose path ends with path, inactive ones included.</summary>
+    protected Transform Part(string path) { return Part(Root.transform, path); }
 
-    protected static string Text(string path) { return Find<Text>(path).text; }
+    static Transform Part(Transform t, string path)
+    {
+        Transform found = t.Find(path);
+        for (int i = 0; found == null && i < t.childCount; i++) found = Part(t.GetChild(i), path);
+        return found;
+    }
+
+    protected T Find<T>(string path) { return Part(path).GetComponent<T>(); }
+
+    protected string Text(string path) { return Find<Text>(path).text; }
 
     /// <summary>The notes on screen, pending removal included.</summary>
     protected string[] Notes()

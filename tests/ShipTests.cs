@@ -1,0 +1,141 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShipTests : GameTest
+{
+    AstSpawn Spawner { get { return Root.GetComponentInChildren<AstSpawn>(); } }
+
+    /// <summary>An asteroid split off at position, as AstMan does, moving at velocity.</summary>
+    AstMan Asteroid(Vector2 position, float area, Vector2 velocity)
+    {
+        Spawner.Spawn(position, new Vector2(0, 1), area, 400);
+        AstMan a = Spawner.GetComponentsInChildren<AstMan>().Last();
+        a.GetComponent<Rigidbody2D>().velocity = velocity;
+        return a;
+    }
+
+    [Fact]
+    public void BulletsMineAnAsteroidIntoTwo()
+    {
+        StartGame();
+        Wait(3);
+        Assert.Contains(Spawner.GetComponentsInChildren<AstMan>(), a => Mathf.Abs((a.transform.position - Ship.transform.position).magnitude - 60) < 15);
+        foreach (AstMan other in Spawner.GetComponentsInChildren<AstMan>()) Object.Destroy(other.gameObject);
+        Ship.transform.position = new Vector3(0, 25);
+        AstMan target = Asteroid(new Vector2(0, 45), 40, Vector2.zero);
+        float mass = target.GetComponent<Rigidbody2D>().mass;
+        int credits = Save.current.credits, score = Save.current.score;
+        Input.SetButton("Fire1", true);
+        Wait(0.2f);
+        Assert.True(target.Health < target.startHealth);
+        while (target) Wait(0.1f);
+        Input.SetButton("Fire1", false);
+        int pay = (int)(mass * Mathf.Sqrt(400) / 80);
+        Assert.Equal(credits + pay, Save.current.credits);
+        Assert.Equal(score + pay, Save.current.score);
+        Assert.True(Spawner.GetComponentsInChildren<AstMan>().Length >= 2);
+    }
+
+    [Fact]
+    public void SmallAsteroidsExplode()
+    {
+        StartGame();
+        AstMan small = Asteroid(new Vector2(0, 35), 4, Vector2.zero);
+        Assert.True(small.GetComponent<Rigidbody2D>().mass < 30);
+        small.Health = 0;
+        Wait(0.02f);
+        Assert.False(small);
+        Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void FastAsteroidsDamageBothAndWarn()
+    {
+        StartGame();
+        Wait(3);
+        Assert.Equal(new Color(1, 0, 0), Find<UnityEngine.UI.Image>("Hull/Holder").color);
+        Assert.Contains(Ship.GetComponents<AudioSource>(), a => a.clip == Ship.lowHullSound);
+        AstMan rock = Asteroid(new Vector2(0, 35), 4, new Vector2(0, -20));
+        float hull = Ship.Hull, health = rock.Health, damage = 20 * rock.startHealth / 100;
+        Wait(0.5f);
+        Assert.Equal(hull - damage, Ship.Hull, 2);
+        Assert.Equal(health - damage, rock.Health, 2);
+        Assert.Equal(-200 * (1 - Ship.Hull / 100), Find<RectTransform>("Hull/Mask/Fill").offsetMax.y, 2);
+        hull = Ship.Hull;
+        Asteroid(new Vector2(5, 35), 4, new Vector2(0, -5));
+        Wait(2);
+        Assert.Equal(hull, Ship.Hull);
+        Ship.Hull = 40;
+        Ship.Energy = 400;
+        Wait(3);
+        Assert.Equal(new Color(1, 0.5f, 0), Find<UnityEngine.UI.Image>("Hull/Holder").color);
+        Assert.Equal(new Color(1, 0.5f, 0), Find<UnityEngine.UI.Image>("Energy/Holder").color);
+    }
+
+    GameObject Loot(int index)
+    {
+        var loot = (GameObject)Object.Instantiate(Inv.loots[index].item, Ship.transform.position, Quaternion.identity);
+        loot.transform.parent = Spawner.transform;
+        return loot;
+    }
+
+    [Fact]
+    public void FlyingOverLootPutsItInCargoUntilFull()
+    {
+        StartGame();
+        Save.current.mineralsCollected = 24;
+        GameObject ore = Loot(0);
+        Wait(0.1f);
+        Assert.False(ore);
+        Assert.Equal(1, Inv.loots[0].held);
+        Assert.Equal("1", Text("MenuConst/CargoCurrent"));
+        Assert.Equal("x1", Text("Slot0/Text"));
+        Assert.Contains("Social.ReportProgress ACHIEVEMENT_ID_MINERALS_25 100", StandIn.Records);
+        Inv.loots[1].held = 4;
+        ore = Loot(0);
+        Wait(0.1f);
+        Assert.True(ore);
+        Assert.Equal("[INVENTORY FULL]", Notes()[^1]);
+        Assert.Equal(5, Inv.totalLoot);
+    }
+
+    [Fact]
+    public void InventoryShowsTheSelectedSlotAndEjectsIt()
+    {
+        StartGame();
+        Inv.loots[2].held = 2;
+        Click("Tabs/BtnTab2");
+        Click("TabInventory/Slot2");
+        Assert.Equal("Silver Ore\nValue:\n25 credits\nLocated:\n750 - 2000\nDescription:\nA silver ore sample.", Text("Information/Text"));
+        Click("TabInventory/BtnEject");
+        Assert.Equal(1, Inv.loots[2].held);
+        LootMan dropped = Object.FindObjectsOfType<LootMan>().Single();
+        Assert.True(dropped.droppedByPlayer);
+        Assert.Equal(new Vector2(0, 18), (Vector2)dropped.transform.position);
+        Click("TabInventory/Slot5");
+        Assert.Equal("ITEM INFORMATION", Text("Information/Text"));
+        Click("TabInventory/BtnEject");
+        Assert.Single(Object.FindObjectsOfType<LootMan>());
+    }
+
+    [Fact]
+    public void QuickEjectedLootFadesAndGoes()
+    {
+        StartGame();
+        Inv.loots[3].held = 1;
+        Inv.loots[11].held = 1;
+        Click("MenuConst/BtnMenu");
+        Click("MenuConst/BtnQuickEject");
+        Click("MenuConst/BtnQuickEject");
+        Assert.Equal(0, Inv.totalLoot);
+        LootMan[] dropped = Object.FindObjectsOfType<LootMan>();
+        Assert.Equal(new[] { 3, 11 }, dropped.Select(l => l.index));
+        Ship.transform.position = new Vector3(0, 300);
+        Wait(8.5f);
+        Assert.InRange(dropped[0].GetComponent<SpriteRenderer>().color.a, 0.1f, 0.9f);
+        Assert.False(dropped[1]);
+        Wait(1);
+        Assert.False(dropped[0]);
+    }
+}
