@@ -203,6 +203,7 @@ public static class Scene
         GameObject unavailable = Node("Unavailable", shopTab);
         Transform main = Node("Main", shopTab).transform;
         GameObject btnScreen = Button("BtnScreen", main, shop.SwitchScreen);
+        btnScreen.AddComponent<Image>();
         shop.buttonText = Label("Text", btnScreen.transform);
         shop.top = Node("Upgrades", main).transform;
         var buys = new Dictionary<string, UnityAction>
@@ -268,11 +269,12 @@ public static class Scene
         log.icnPlay = Node("Play", btnLog.transform);
         log.icnStop = Node("Stop", btnLog.transform);
         questMan.gps = lv.gpsT;
-        var first = Inactive(Node("Quest0", quests, 0, 80).AddComponent<firstQuest>());
+        var first = Inactive(Node("Quest0", quests, 0, 300).AddComponent<firstQuest>());
+        first.targetCorNum = 0;
         Circle(first.gameObject, 5, true);
         var q1 = Inactive(Node("Quest1", quests).AddComponent<Q1>());
         q1.helpers.Add(tabs.Find("BtnTab1").GetComponent<Image>());
-        q1.helpers.Add(lv.hullBtnImage);
+        q1.helpers.Add(btnScreen.GetComponent<Image>());
         var q2 = Inactive(Node("Quest2", quests).AddComponent<Q2>());
         q2.creditGoal = 500;
         Vector2 core1 = CorePositions[1];
@@ -299,7 +301,6 @@ public static class Scene
             quest.mes = logs[i];
             quest.aud = Clip("log" + i, 4);
         }
-        first.targetCorNum = 0;
 
         // Cores, each with its base (shop) and shield.
         Transform coreList = Node("CoreList", r).transform;

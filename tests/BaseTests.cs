@@ -42,10 +42,7 @@ public class BaseTests : GameTest
     public void ShieldsRemoveAsteroidsWithoutLoot()
     {
         StartGame();
-        var spawner = Root.GetComponentInChildren<AstSpawn>();
-        spawner.Spawn(Scene.CorePositions[2] + new Vector2(0, 20), new Vector2(0, -1), 4, 400);
-        AstMan rock = spawner.GetComponentsInChildren<AstMan>()[^1];
-        rock.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -20);
+        AstMan rock = Asteroid(Scene.CorePositions[2] + new Vector2(0, 20), 4, new Vector2(0, -20));
         Wait(1);
         Assert.False(rock);
         Assert.Empty(Object.FindObjectsOfType<LootMan>());

@@ -56,6 +56,17 @@ public abstract class GameTest : IDisposable
         return Root.transform.Find("Menu/NoteHolder").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
     }
 
+    protected AstSpawn Spawner { get { return Root.GetComponentInChildren<AstSpawn>(); } }
+
+    /// <summary>An asteroid split off at position, as AstMan does, moving at velocity.</summary>
+    protected AstMan Asteroid(Vector2 position, float area, Vector2 velocity)
+    {
+        Spawner.Spawn(position, new Vector2(0, 1), area, 400);
+        AstMan a = Spawner.GetComponentsInChildren<AstMan>().Last();
+        a.GetComponent<Rigidbody2D>().velocity = velocity;
+        return a;
+    }
+
     /// <summary>A new game on slot 1, played until the first quest has set the hull and opened its log.</summary>
     protected void StartGame()
     {

@@ -4,17 +4,6 @@ using Xunit;
 
 public class ShipTests : GameTest
 {
-    AstSpawn Spawner { get { return Root.GetComponentInChildren<AstSpawn>(); } }
-
-    /// <summary>An asteroid split off at position, as AstMan does, moving at velocity.</summary>
-    AstMan Asteroid(Vector2 position, float area, Vector2 velocity)
-    {
-        Spawner.Spawn(position, new Vector2(0, 1), area, 400);
-        AstMan a = Spawner.GetComponentsInChildren<AstMan>().Last();
-        a.GetComponent<Rigidbody2D>().velocity = velocity;
-        return a;
-    }
-
     [Fact]
     public void BulletsMineAnAsteroidIntoTwo()
     {

@@ -52,7 +52,7 @@ public class StoryTests : GameTest
         Assert.Equal(20, Ship.Hull);
         Assert.Equal("Log", Text("Tabs/Title"));
         Assert.Equal("Log 1: Hull critical. Follow the marker above the station.", Text("TabLog/Text"));
-        Ship.transform.position = new Vector3(0, 80);
+        Ship.transform.position = Part("Quest0").position;
         Wait(0.1f);
         Assert.Equal(1, Saved().currentQuestNum);
         Ship.Hull = 95;

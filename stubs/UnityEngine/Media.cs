@@ -22,7 +22,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         /// <summary>Until the clip's length has passed, or for good when looping.</summary>
         public bool isPlaying
@@ -31,11 +30,11 @@ namespace UnityEngine
         }
 
         public void Play() { playedAt = StandIn.time; }
-        public void Stop() { playedAt = double.NaN; }
 
+        /// <summary>Plays on awake, as Unity's default.</summary>
         internal override void OnActivated()
         {
-            if (playOnAwake && clip != null) Play();
+            if (clip != null) Play();
         }
     }
 
@@ -74,7 +73,6 @@ namespace UnityEngine
         bool playing;
         float rate = 10;
 
-        public bool playOnAwake { get; set; } = true;
         public float startLifetime { get; set; } = 5;
         public float startSize { get; set; } = 1;
         public float startSpeed { get; set; } = 5;
@@ -87,10 +85,8 @@ namespace UnityEngine
         /// <summary>Counts one live particle while playing.</summary>
         public int GetParticles(Particle[] particles) { return playing && particles.Length > 0 ? 1 : 0; }
 
-        internal override void OnActivated()
-        {
-            if (playOnAwake) playing = true;
-        }
+        /// <summary>Plays on awake, as Unity's default.</summary>
+        internal override void OnActivated() { playing = true; }
 
         public struct Particle { }
 

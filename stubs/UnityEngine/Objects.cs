@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public string name { get; set; }
 
-        public int GetInstanceID() { return id; }
-
         // A destroyed object compares equal to null and is false, as in Unity.
         public static bool operator ==(Object a, Object b)
         {
@@ -197,12 +195,12 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName)
         {
-            foreach (Coroutine c in StandIn.coroutines.Where(c => c.owner == (object)this && c.name == methodName)) c.stopped = true;
+            foreach (Coroutine c in StandIn.coroutines.Where(c => ReferenceEquals(c.owner, this) && c.name == methodName)) c.stopped = true;
         }
 
         public void StopAllCoroutines()
         {
-            foreach (Coroutine c in StandIn.coroutines.Where(c => c.owner == (object)this)) c.stopped = true;
+            foreach (Coroutine c in StandIn.coroutines.Where(c => ReferenceEquals(c.owner, this))) c.stopped = true;
         }
 
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
@@ -214,7 +212,7 @@ namespace UnityEngine
 
         public void CancelInvoke()
         {
-            foreach (StandIn.PendingInvoke i in StandIn.invokes.Where(i => i.target == (object)this)) i.cancelled = true;
+            foreach (StandIn.PendingInvoke i in StandIn.invokes.Where(i => ReferenceEquals(i.target, this))) i.cancelled = true;
         }
     }
 
@@ -245,9 +243,9 @@ namespace UnityEngine
 
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        internal Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             return Vector3.Scale(Quaternion.Inverse(rotation) * (p - position), Vector3.Inverse(lossyScale));
         }
@@ -308,15 +306,13 @@ namespace UnityEngine
         public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
