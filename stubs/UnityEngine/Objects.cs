@@ -128,8 +128,11 @@ namespace UnityEngine
         {
             bool full = path.StartsWith("/");
             string p = full ? path.Substring(1) : path;
-            return StandIn.objects.FirstOrDefault(g => g.activeInHierarchy &&
-                (StandIn.PathOf(g) == p || !full && StandIn.PathOf(g).EndsWith("/" + p)));
+            return StandIn.objects.Where(g => g.activeInHierarchy).FirstOrDefault(g =>
+            {
+                string own = StandIn.PathOf(g);
+                return own == p || !full && own.EndsWith("/" + p);
+            });
         }
     }
 
