@@ -116,8 +116,8 @@ public static class Scene
         Button("BtnSupport", play, () => intro.SwitchScreen(false));
         GameObject support = intro.supportScreen = Node("Support", intro.screenHolder.transform);
         var purchaser = support.AddComponent<Purchaser>();
-        support.AddComponent<StartClosed>();
         var switcher = support.AddComponent<ObjectSwitcher>();
+        support.AddComponent<StartClosed>();
         Transform pages = (switcher.objParent = Node("Pages", support.transform)).transform;
         GameObject donate = Node("Donate", pages), account = Node("Account", pages);
         Button("BtnBack", support.transform, () => intro.SwitchScreen(true));
@@ -318,7 +318,8 @@ public static class Scene
             bm.lootEject = eject;
             bm.lootSell = sell;
             bm.soundEnterExit = Clip("dock", 1);
-            station.AddComponent<Rigidbody2D>().mass = 100;
+            // Kinematic, so that the Boundary moving with the view never meets (and removes) a base.
+            station.AddComponent<Rigidbody2D>().isKinematic = true;
             Circle(station, 8, true);
             Circle(Node("Shield", core, typeof(BoundaryBase)), 12, true);
         }
@@ -332,7 +333,8 @@ public static class Scene
         camera.localPosition = new Vector3(0, 0, -10);
         camera.gameObject.AddComponent<CamMan>().speed = 3;
         Node("Background", camera, typeof(MeshRenderer), typeof(BgMan)).GetComponent<BgMan>().speed = 5;
-        Circle(Node("Boundary", r, typeof(Boundary)), 3000, true);
+        // Moves with the view: what leaves it, a little beyond where asteroids spawn, is removed.
+        Circle(Node("Boundary", camera, typeof(Boundary)), 75, true);
         GameObject credits = Node("Credits", r, typeof(Animator));
         lv.CreditsHolder = credits.GetComponent<Animator>();
         Button("BtnContinue", credits.transform, lv.ContinueCredits);

@@ -193,6 +193,8 @@ public class LvMan : MonoBehaviour
             // warning plays.
             if (dist / 2 > 13000)
             {
+                // A ship that died here waits for its respawn with the HUD hidden; it dies once.
+                if (!hud.activeSelf) return;
                 PlayerDeath();
                 Social.ReportProgress("YOUR_ACHIEVEMENT_DEATHS_DOOR_ID", 100.0f, (bool success) =>
                 {

@@ -39,6 +39,8 @@ public class QuestMan : MonoBehaviour {
     public void ClearQuests(){
         logMan.ps.ClearAllSounds();
         foreach (GameObject quest in mainQuests){
+            // Hiding a quest leaves its invokes running, so its goal checks are cancelled too.
+            quest.GetComponent<QuestParent>().CancelInvoke();
             quest.SetActive(false);
         }
     }

@@ -8,7 +8,7 @@ public class BaseTests : GameTest
     void Dock(int core)
     {
         if (Text("BtnMenu/Text") == "CLOSE") Click("MenuConst/BtnMenu");
-        Ship.transform.position = Scene.CorePositions[core] + new Vector2(0, 5);
+        Place(Scene.CorePositions[core] + new Vector2(0, 5));
         Wait(0.1f);
     }
 
@@ -16,7 +16,7 @@ public class BaseTests : GameTest
     public void DockingOpensTheShopAndLeavingSaves()
     {
         StartGame();
-        Ship.transform.position = Scene.CorePositions[1] + new Vector2(0, 30);
+        Place(Scene.CorePositions[1] + new Vector2(0, 30));
         Wait(0.1f);
         Dock(1);
         Assert.Equal("Shop", Text("Tabs/Title"));
@@ -29,7 +29,7 @@ public class BaseTests : GameTest
         Assert.Equal(1, Save.current.lastCore);
         Wait(0.5f);
         Assert.True(Ship.GetComponent<Rigidbody2D>().velocity.y < 0);
-        Ship.transform.position = Scene.CorePositions[1] + new Vector2(0, 30);
+        Place(Scene.CorePositions[1] + new Vector2(0, 30));
         Wait(0.1f);
         Assert.False(Part("TabShop/Main").gameObject.activeSelf);
         Assert.True(Part("TabInventory/BtnEject").gameObject.activeSelf);
@@ -126,7 +126,7 @@ public class BaseTests : GameTest
         Assert.Equal(100, Ship.Hull);
         Click("MenuConst/BtnItemTele");
         Assert.Equal(1, Save.current.itemTele);
-        Ship.transform.position = new Vector3(300, 300);
+        Place(new Vector2(300, 300));
         Wait(0.1f);
         Click("MenuConst/BtnItemTele");
         Assert.Equal(0, Save.current.itemTele);

@@ -80,7 +80,7 @@ public class FlightTests : GameTest
         Assert.Equal(-0.6f, bullets[1].transform.position.x, 3);
         Input.SetButton("Fire1", false);
         Wait(0.5f);
-        Assert.Equal(6, Root.GetComponentsInChildren<BulletPhotonPulse>().Length);
+        Assert.All(Root.GetComponentsInChildren<BulletPhotonPulse>(), b => Assert.Contains(b, bullets));
     }
 
     [Fact]
@@ -98,10 +98,10 @@ public class FlightTests : GameTest
     {
         StartGame();
         Assert.Equal("0125", Text("GPSBase/Text"));
-        Ship.transform.position = new Vector3(0, 10);
+        Place(new Vector2(0, 10));
         Wait(0.02f);
         Assert.Equal("BASE", Text("GPSBase/Text"));
-        Ship.transform.position = (Vector3)Scene.CorePositions[2] + new Vector3(0, 40);
+        Place(Scene.CorePositions[2] + new Vector2(0, 40));
         Wait(5);
         Assert.Equal(Find<baseMan>("Core2/Station/Base").coreColour, Find<UnityEngine.UI.Image>("GPSClosest/Ring/Point").color);
     }
@@ -110,13 +110,15 @@ public class FlightTests : GameTest
     public void PastTheDistanceLimitTheShipIsWarnedThenDies()
     {
         StartGame();
-        Ship.transform.position = new Vector3(0, 2300);
+        Place(new Vector2(0, 2300));
         Wait(4);
         Assert.Equal("[TURN BACK NOW]", Notes()[^1]);
         Assert.Contains(Root.GetComponents<AudioSource>(), a => a.clip == Root.GetComponent<LvMan>().dangerSound);
-        Ship.transform.position = new Vector3(0, 2700);
+        Place(new Vector2(0, 2700));
         Wait(5);
         Assert.False(Part("HUD").gameObject.activeSelf);
-        Assert.Contains("Social.ReportProgress YOUR_ACHIEVEMENT_DEATHS_DOOR_ID 100", StandIn.Records);
+        Wait(7);
+        Assert.Single(StandIn.Records, "Social.ReportProgress YOUR_ACHIEVEMENT_DEATHS_DOOR_ID 100");
+        Assert.Equal(50, JsonUtility.FromJson<SaveMan.GameVars>(System.IO.File.ReadAllText(SaveFile(1))).credits);
     }
 }

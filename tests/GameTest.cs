@@ -56,6 +56,13 @@ public abstract class GameTest : IDisposable
         return Root.transform.Find("Menu/NoteHolder").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
     }
 
+    /// <summary>Puts the ship at position with the view on it, as if flown there, so the Boundary keeps it.</summary>
+    protected void Place(Vector2 position)
+    {
+        Ship.transform.position = position;
+        Part("Camera").position = new Vector3(position.x, position.y, -10);
+    }
+
     protected AstSpawn Spawner { get { return Root.GetComponentInChildren<AstSpawn>(); } }
 
     /// <summary>An asteroid split off at position, as AstMan does, moving at velocity.</summary>

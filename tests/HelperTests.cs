@@ -35,11 +35,15 @@ public class HelperTests : GameTest
     public void EffectHelpersDoTheirPart()
     {
         StartGame();
-        var glow = Ship.transform.Find("Thruster/Glow").GetComponent<ParticleSystem>();
-        Assert.True(glow.GetComponent<ParticleSystemRenderer>().enabled);
-        glow.Stop();
+        ParticleSystemRenderer[] thruster = Ship.transform.Find("Thruster").GetComponentsInChildren<ParticleSystemRenderer>();
+        Assert.Equal(2, thruster.Length);
+        Assert.All(thruster, r => Assert.False(r.enabled));
+        host.Pointer("drag", "Touchstick/Stick", new Vector2(250, 400));
+        Wait(0.1f);
+        Assert.All(thruster, r => Assert.True(r.enabled));
+        host.Pointer("release", "Touchstick/Stick");
         Wait(0.02f);
-        Assert.False(glow.GetComponent<ParticleSystemRenderer>().enabled);
+        Assert.All(thruster, r => Assert.False(r.enabled));
         var explosion = (GameObject)Object.Instantiate(Ship.hitExplosionPrefab);
         var effect = explosion.GetComponentInChildren<ParticleMan>();
         Wait(0.02f);

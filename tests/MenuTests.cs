@@ -152,6 +152,7 @@ public class MenuTests : GameTest
         Click("Play/BtnSupport");
         Assert.Equal("Support", Text("IntroMenu/Title"));
         Click("Support/BtnPageAccount");
+        Wait(0.1f);
         Assert.True(Part("Pages/Account").gameObject.activeSelf);
         Assert.False(Part("Pages/Donate").gameObject.activeSelf);
         Click("Support/BtnPage");

@@ -11,7 +11,7 @@ public class ShipTests : GameTest
         Wait(3);
         Assert.Contains(Spawner.GetComponentsInChildren<AstMan>(), a => Mathf.Abs((a.transform.position - Ship.transform.position).magnitude - 60) < 15);
         foreach (AstMan other in Spawner.GetComponentsInChildren<AstMan>()) Object.Destroy(other.gameObject);
-        Ship.transform.position = new Vector3(0, 25);
+        Place(new Vector2(0, 25));
         AstMan target = Asteroid(new Vector2(0, 45), 40, Vector2.zero);
         float mass = target.GetComponent<Rigidbody2D>().mass;
         int credits = Save.current.credits, score = Save.current.score;
@@ -24,6 +24,19 @@ public class ShipTests : GameTest
         Assert.Equal(credits + pay, Save.current.credits);
         Assert.Equal(score + pay, Save.current.score);
         Assert.True(Spawner.GetComponentsInChildren<AstMan>().Length >= 2);
+    }
+
+    [Fact]
+    public void AsteroidsLeftBehindGoAndNewOnesSpawnAroundTheShip()
+    {
+        StartGame();
+        Wait(3);
+        Assert.NotEmpty(Spawner.GetComponentsInChildren<AstMan>());
+        Place(new Vector2(0, 600));
+        Wait(5);
+        AstMan[] around = Spawner.GetComponentsInChildren<AstMan>();
+        Assert.NotEmpty(around);
+        Assert.All(around, a => Assert.InRange((a.transform.position - Ship.transform.position).magnitude, 0, 80));
     }
 
     [Fact]
@@ -120,7 +133,7 @@ public class ShipTests : GameTest
         Assert.Equal(0, Inv.totalLoot);
         LootMan[] dropped = Object.FindObjectsOfType<LootMan>();
         Assert.Equal(new[] { 3, 11 }, dropped.Select(l => l.index));
-        Ship.transform.position = new Vector3(0, 300);
+        Place(new Vector2(0, 50));
         Wait(8.5f);
         Assert.InRange(dropped[0].GetComponent<SpriteRenderer>().color.a, 0.1f, 0.9f);
         Assert.False(dropped[1]);

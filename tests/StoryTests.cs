@@ -52,7 +52,7 @@ public class StoryTests : GameTest
         Assert.Equal(20, Ship.Hull);
         Assert.Equal("Log", Text("Tabs/Title"));
         Assert.Equal("Log 1: Hull critical. Follow the marker above the station.", Text("TabLog/Text"));
-        Ship.transform.position = Part("Quest0").position;
+        Place(Part("Quest0").position);
         Wait(0.1f);
         Assert.Equal(1, Saved().currentQuestNum);
         Ship.Hull = 95;
@@ -65,7 +65,7 @@ public class StoryTests : GameTest
         Wait(0.1f);
         Vector3 goal = Part("Quest3").position - Ship.transform.position;
         Assert.True(Vector3.Cross(Part("GPSQuest/Ring").up, goal).magnitude / goal.magnitude < 0.01f);
-        Ship.transform.position = Part("Quest3").position;
+        Place(Part("Quest3").position);
         Wait(0.1f);
         Assert.Equal(1, Save.current.lastCore);
         Assert.Contains("Social.ReportProgress ACHIEVEMENT_ID_SECOND_CORE 100", StandIn.Records);
@@ -75,6 +75,20 @@ public class StoryTests : GameTest
         Assert.Equal(5, Saved().currentQuestNum);
         Assert.True(Part("HUD/AlteredAntimatter").gameObject.activeSelf);
         Assert.Equal("Log 6: The antimatter has altered. Sell it at the first core.", Text("TabLog/Text"));
+    }
+
+    [Fact]
+    public void AQuestLeftByExitChecksNoOtherGame()
+    {
+        File.WriteAllText(SaveFile(1), JsonUtility.ToJson(new SaveMan.GameVars { credits = 100, currentQuestNum = 2, controlScheme = 1 }));
+        StartGame();
+        Click("Tabs/BtnTab0");
+        Click("TabSettings/BtnExit");
+        Click("Play/BtnFile2");
+        StartGame();
+        Save.Credits = 500;
+        Wait(1.1f);
+        Assert.Equal(0, Save.current.currentQuestNum);
     }
 
     [Fact]
@@ -102,7 +116,7 @@ public class StoryTests : GameTest
         Wait(0.1f);
         Inv.loots[11].held = 1;
         Click("MenuConst/BtnMenu");
-        Ship.transform.position = new Vector3(0, 5);
+        Place(new Vector2(0, 5));
         Wait(0.1f);
         Click("Tabs/BtnTab2");
         Click("TabInventory/BtnSell");

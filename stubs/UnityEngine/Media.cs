@@ -82,8 +82,11 @@ namespace UnityEngine
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
 
-        /// <summary>Counts one live particle while playing.</summary>
-        public int GetParticles(Particle[] particles) { return playing && particles.Length > 0 ? 1 : 0; }
+        /// <summary>Counts one live particle while playing with a positive emission rate and start lifetime.</summary>
+        public int GetParticles(Particle[] particles)
+        {
+            return playing && rate > 0 && startLifetime > 0 && particles.Length > 0 ? 1 : 0;
+        }
 
         /// <summary>Plays on awake, as Unity's default.</summary>
         internal override void OnActivated() { playing = true; }

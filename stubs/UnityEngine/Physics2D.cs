@@ -12,6 +12,8 @@ namespace UnityEngine
         float torque;
 
         public bool useAutoMass { get; set; }
+        /// <summary>A kinematic body ignores forces and only meets colliders on a non-kinematic body.</summary>
+        public bool isKinematic { get; set; }
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
 
@@ -40,6 +42,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
         {
+            if (isKinematic) return;
             if (mode == ForceMode2D.Impulse) velocity += f / mass;
             else force += f;
         }
@@ -47,6 +50,7 @@ namespace UnityEngine
         /// <summary>Positive torque turns counter-clockwise; angular velocity is in degrees a second.</summary>
         public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
         {
+            if (isKinematic) return;
             if (mode == ForceMode2D.Impulse) angularVelocity += t / inertia * Mathf.Rad2Deg;
             else torque += t;
         }
@@ -76,6 +80,8 @@ namespace UnityEngine
         public float density { get; set; } = 1;
 
         internal Rigidbody2D body { get { return GetComponent<Rigidbody2D>(); } }
+
+        internal bool onDynamicBody { get { return body != null && !body.isKinematic; } }
     }
 
     public class CircleCollider2D : Collider2D

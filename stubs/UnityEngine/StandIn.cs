@@ -278,7 +278,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves every body, then compares the overlapping pairs of enabled circles on active objects,
-        /// where at least one side has a Rigidbody2D, with the frame before.
+        /// where at least one side has a non-kinematic Rigidbody2D, with the frame before.
         /// </summary>
         static void Physics()
         {
@@ -290,7 +290,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     CircleCollider2D a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject || a.body == null && b.body == null) continue;
+                    if (a.gameObject == b.gameObject || !a.onDynamicBody && !b.onDynamicBody) continue;
                     if (((Vector2)a.transform.position - (Vector2)b.transform.position).magnitude < a.worldRadius + b.worldRadius)
                         now[(a.id, b.id)] = (a, b);
                 }
