@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -35,7 +34,7 @@ public class BaseTests : GameTest
         Assert.True(Part("TabInventory/BtnEject").gameObject.activeSelf);
         Assert.True(Root.GetComponentInChildren<AstSpawn>().active);
         Assert.True(Ship.canTele);
-        Assert.Equal(1, JsonUtility.FromJson<SaveMan.GameVars>(File.ReadAllText(SaveFile(1))).lastCore);
+        Assert.Equal(1, Saved().lastCore);
     }
 
     [Fact]

@@ -119,6 +119,6 @@ public class FlightTests : GameTest
         Assert.False(Part("HUD").gameObject.activeSelf);
         Wait(7);
         Assert.Single(StandIn.Records, "Social.ReportProgress YOUR_ACHIEVEMENT_DEATHS_DOOR_ID 100");
-        Assert.Equal(50, JsonUtility.FromJson<SaveMan.GameVars>(System.IO.File.ReadAllText(SaveFile(1))).credits);
+        Assert.Equal(50, Saved().credits);
     }
 }

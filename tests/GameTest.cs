@@ -32,6 +32,9 @@ public abstract class GameTest : IDisposable
 
     protected string SaveFile(int file) { return Path.Combine(Application.persistentDataPath, "savedGame" + file + ".gd"); }
 
+    /// <summary>What slot 1's save file holds.</summary>
+    protected SaveMan.GameVars Saved() { return JsonUtility.FromJson<SaveMan.GameVars>(File.ReadAllText(SaveFile(1))); }
+
     protected void Click(string path) { Assert.Null(host.Click(path)); }
 
     protected static void Wait(float seconds) { StandIn.Run(seconds); }

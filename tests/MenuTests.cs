@@ -71,7 +71,7 @@ public class MenuTests : GameTest
         PlMan before = Ship;
         Click("Tabs/BtnTab0");
         Click("TabSettings/BtnLoad");
-        Assert.Equal(200, JsonUtility.FromJson<SaveMan.GameVars>(File.ReadAllText(SaveFile(1))).credits);
+        Assert.Equal(200, Saved().credits);
         Assert.False(Part("HUD").gameObject.activeSelf);
         Wait(7.1f);
         Assert.NotEqual(before, Ship);
@@ -96,7 +96,7 @@ public class MenuTests : GameTest
         Click("Tabs/BtnTab0");
         Click("TabSettings/BtnExit");
         Wait(0.1f);
-        Assert.Equal(50, JsonUtility.FromJson<SaveMan.GameVars>(File.ReadAllText(SaveFile(1))).credits);
+        Assert.Equal(50, Saved().credits);
         Assert.True(Part("IntroMenu/ScreenHolder/Play").gameObject.activeInHierarchy);
         Assert.Null(GameObject.Find("LvMan/player"));
     }

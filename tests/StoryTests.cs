@@ -4,8 +4,6 @@ using Xunit;
 
 public class StoryTests : GameTest
 {
-    SaveMan.GameVars Saved() { return JsonUtility.FromJson<SaveMan.GameVars>(File.ReadAllText(SaveFile(1))); }
-
     [Fact]
     public void SelfDestructNeedsASecondClickWithinThreeSeconds()
     {
