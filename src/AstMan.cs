@@ -18,10 +18,12 @@ public class AstMan : EnemyMan {
 			return health;
 		}
 		set {
+			bool broken = health <= startHealth * 0.2f;
 			health = value;
 			// The asteroid breaks once health falls to 20% of its starting value, not at zero, so
-			// the base class's destroy-at-zero rule is never used here.
-			if (health <= startHealth * 0.2f) {
+			// the base class's destroy-at-zero rule is never used here. A later hit in the same
+			// frame, before the destroy takes effect, breaks nothing more.
+			if (!broken && health <= startHealth * 0.2f) {
 				// Payout grows with mass and the square root of spawn distance, e.g. mass 40 at
 				// distance 1600 gives 40*40/80 = 20 credits.
 				gameObject.GetComponentInParent<SaveMan>().Credits += (int)(GetComponent<Rigidbody2D>().mass * Mathf.Sqrt(spawnDist) / 80f);

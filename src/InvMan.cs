@@ -135,7 +135,7 @@ public class InvMan : MonoBehaviour
             // Drops the item 7 units behind the ship's facing, at a random depth between -3 and
             // -2.
             Vector3 spawnPos = new Vector3(plMan.transform.position.x, plMan.transform.position.y, Random.Range(-3f, -2f)) - plMan.transform.up * 7;
-        	GameObject ore = Instantiate(loots[selectedLoot].item, spawnPos, new Quaternion(0, 0, Random.Range(0f, 360f), 0)) as GameObject;
+        	GameObject ore = Instantiate(loots[selectedLoot].item, spawnPos, Quaternion.Euler(0, 0, Random.Range(0f, 360f))) as GameObject;
            
             // Marks it so picking it back up does not count as a new mineral collected.
             ore.GetComponent<LootMan>().droppedByPlayer = true;
@@ -226,10 +226,10 @@ public class InvMan : MonoBehaviour
         selling = true;
         for (int i = 0; i < loots.Count; i++)
         {
-            // The count is copied first so held can drop during the loop; each unit pays one value
-            // after a 0.2 s wait, so 5 units take about 1 s.
+            // The count is copied first so held can drop during the loop; a unit dropped meanwhile
+            // is not paid. Each unit pays one value after a 0.2 s wait, so 5 units take about 1 s.
             int temp = loots[i].held;
-            while(temp > 0)
+            while(temp > 0 && loots[i].held > 0)
             {
                 loots[i].held--;
                 saveMan.Credits += loots[i].value;

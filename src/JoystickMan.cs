@@ -42,6 +42,7 @@ public class JoystickMan : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     //affecting player conditionals based on inputted joystick values
     private void Update()
     {
+        if (!plMan) return;
         // Applied every frame, so the last stick value keeps pushing until it is reset.
         phys.AddForce(plMan.transform.up * axisY * plMan.accelSpeed * Time.deltaTime, ForceMode2D.Impulse);
 
@@ -118,7 +119,7 @@ public class JoystickMan : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     //when opening the scheme
     private void OnEnable()
     {
-        // phys is assigned only when a player exists; Update uses it without a check.
+        // phys is assigned only when a player exists; Update waits for one.
         if (GetComponentInParent<LvMan>().plMan)
         {
             plMan = GetComponentInParent<LvMan>().plMan;

@@ -16,6 +16,7 @@ public class KeyboardMan : MonoBehaviour
 	
 	void Update ()
     {
+        if (!plMan) return;
         //axes for turn and speed
         float x = Input.GetAxis("Horizontal");
         // Clamped so the ship never gets reverse thrust.

@@ -480,9 +480,9 @@ public class PlMan : MonoBehaviour
             firing = true;
             if (fireReady)
             {
-                // The shot cost comes from weapons[0], whatever gunIndex is fired. Example: damage
-                // 16 costs (4 + 1) * 2 = 10 energy.
-                float Nrg = (Mathf.Sqrt(wepMan.weapons[0].bulletVars.damage) + 1) * 2;
+                // The shot cost comes from the fired weapon, weapons[gunIndex]. Example: damage 16
+                // costs (4 + 1) * 2 = 10 energy.
+                float Nrg = (Mathf.Sqrt(wepMan.weapons[gunIndex].bulletVars.damage) + 1) * 2;
                 // A shot needs more than 20 shots' worth of energy in reserve, so firing stops
                 // well before the drain could reach the death threshold.
                 if (energy > Nrg * 20)

@@ -23,6 +23,7 @@ public class TouchstickMan : MonoBehaviour,IPointerDownHandler, IPointerUpHandle
     bool rotating;
 
     void Update () {
+        if(!plMan) return;
         float thrustAmount = 0;
         if(rotating){            
             Vector3 arrow = transform.position - startPos;

@@ -23,7 +23,7 @@ public class FireButtonMan : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 		if (Input.GetButtonDown("Fire1")) {
 			StartFiring();
 		}
-		if (Input.GetButtonUp("Fire1")) {
+		if (Input.GetButtonUp("Fire1") && plMan) {
 			plMan.firing = false;
 		}
 	}
@@ -41,7 +41,9 @@ public class FireButtonMan : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 	}
 
 	public void OnPointerUp(PointerEventData eventData){
-		plMan.firing = false;
+		if (plMan) {
+			plMan.firing = false;
+		}
 	}
 
 	/// <summary>

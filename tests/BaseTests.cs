@@ -63,6 +63,14 @@ public class BaseTests : GameTest
         Wait(0.5f);
         Assert.Equal(135, Save.current.credits);
         Assert.Equal(0, Inv.totalLoot);
+        // An item ejected during the sale is not paid.
+        Inv.loots[0].held = 2;
+        Click("TabInventory/BtnSell");
+        Click("MenuConst/BtnMenu");
+        Click("MenuConst/BtnQuickEject");
+        Wait(0.5f);
+        Assert.Equal(145, Save.current.credits);
+        Assert.Equal(0, Inv.loots[0].held);
     }
 
     [Fact]

@@ -44,11 +44,15 @@ public class ShipTests : GameTest
     {
         StartGame();
         AstMan small = Asteroid(new Vector2(0, 35), 4, Vector2.zero);
-        Assert.True(small.GetComponent<Rigidbody2D>().mass < 30);
+        float mass = small.GetComponent<Rigidbody2D>().mass;
+        Assert.True(mass < 30);
+        int credits = Save.current.credits;
         small.Health = 0;
+        small.Health = 0; // a second hit in the same frame breaks nothing more
         Wait(0.02f);
         Assert.False(small);
-        Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        Assert.Single(Object.FindObjectsOfType<ExplosionMan>());
+        Assert.Equal(credits + (int)(mass * Mathf.Sqrt(400) / 80), Save.current.credits);
     }
 
     [Fact]
