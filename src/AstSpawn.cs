@@ -74,9 +74,9 @@ public class AstSpawn : MonoBehaviour {
 	/// <summary>
 	/// Split fragments are not added to asteroidSpawned, so they never count toward the cap.
 	/// </summary>
-	public void Spawn(Vector3 position, Vector2 direction, float area, float overMult){
+	public void Spawn(Vector3 position, Vector2 direction, float area, float spawnDist){
 		GameObject newAst = Instantiate(asteroidModels[Random.Range(0, asteroidModels.Count)],position + new Vector3(0, 0, Random.Range(1f, 5f)), Quaternion.Euler(0f, 0f, Random.Range(0f, 360f))) as GameObject;
-		newAst.GetComponent<AstMan>().Resize(area, overMult);
+		newAst.GetComponent<AstMan>().Resize(area, spawnDist);
 		newAst.GetComponent<AstMan>().Impulse(direction, 6f, 12f);
 		newAst.name = "Asteroid " + asteroidSpawned.Count.ToString("000");
 		newAst.transform.parent = gameObject.transform;

@@ -30,14 +30,14 @@ public class EnemyMan : MonoBehaviour {
 	}
 
 	public virtual void DestroySelf(bool drop) {
-		var temp = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
+		var newExplosion = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
 
 		// Explosion size and loudness grow with mass; volume is clamped to at most 1.
 		float size = gameObject.GetComponent<Rigidbody2D>().mass / 60 + 0.3f;
-		temp.transform.FindChild("Effect").transform.localScale = new Vector3(size, size, size);
+		newExplosion.transform.FindChild("Effect").transform.localScale = new Vector3(size, size, size);
 
 		float volume = Mathf.Clamp01(gameObject.GetComponent<Rigidbody2D>().mass / 100 + 0.2f);
-		temp.GetComponent<AudioSource>().volume = volume;
+		newExplosion.GetComponent<AudioSource>().volume = volume;
 
 
 		if (drop) {

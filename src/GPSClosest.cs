@@ -16,9 +16,9 @@ public class GPSClosest : GPSTargeted {
 			// Checks the first five cores every five seconds; the target only changes when a
 			// closer core is found.
 			for (int i = 0; i < 5; i++) {
-				Vector3 temp = lvMan.coreList(i).transform.position;
-				if ((player.transform.position - temp).magnitude < (player.transform.position - target).magnitude) {
-					target = temp;
+				Vector3 corePos = lvMan.coreList(i).transform.position;
+				if ((player.transform.position - corePos).magnitude < (player.transform.position - target).magnitude) {
+					target = corePos;
 					targetColour = lvMan.coreList(i).GetComponentInChildren<baseMan>().coreColour;
 				}
 			}

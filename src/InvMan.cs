@@ -228,8 +228,8 @@ public class InvMan : MonoBehaviour
         {
             // The count is copied first so held can drop during the loop; a unit dropped meanwhile
             // is not paid. Each unit pays one value after a 0.2 s wait, so 5 units take about 1 s.
-            int temp = loots[i].held;
-            while(temp > 0 && loots[i].held > 0)
+            int toSell = loots[i].held;
+            while(toSell > 0 && loots[i].held > 0)
             {
                 loots[i].held--;
                 saveMan.Credits += loots[i].value;
@@ -237,7 +237,7 @@ public class InvMan : MonoBehaviour
                 ps.NewSound(creditSFX);
                 yield return new WaitForSeconds(0.2f);
 
-                temp--;
+                toSell--;
             }
         }
         selling = false;

@@ -588,11 +588,11 @@ public class PlMan : MonoBehaviour
         fadeable = false;
 
         GetComponent<Collider2D>().enabled = fadeDirection;
-        StartCoroutine(FadeOutCorout(GetComponent<SpriteRenderer>()));
+        StartCoroutine(FadeCorout(GetComponent<SpriteRenderer>()));
     }
     bool fadeable = true;
     public bool canTele = true;
-    public IEnumerator FadeOutCorout(SpriteRenderer sprite)
+    public IEnumerator FadeCorout(SpriteRenderer sprite)
     {
 
         // Ten steps of 0.1 alpha, each waiting about a frame, since waits this short finish on the
