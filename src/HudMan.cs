@@ -26,10 +26,9 @@ public class HudMan : MonoBehaviour {
 			invMan.menuOpen = open;
 			invMan.RefreshUI();
 
-			CanvasGroup QuickEject = QuickEjectBtn;
 			float val = open ? 0 : 1;
 			energyLevel.alpha = val;
-			QuickEject.alpha = val;
+			QuickEjectBtn.alpha = val;
 
 			QuickEjectBtn.interactable = !open;
 			// The hidden quick-eject button also stops taking clicks and raycasts.

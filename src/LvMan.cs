@@ -130,12 +130,8 @@ public class LvMan : MonoBehaviour
         {
             ObjectFactory.NewNote("Attempting Login...");
 
-            bool success = false;
-            // Authentication result arrives later in the callback, so success is not set when this
-            // method returns.
-            Social.localUser.Authenticate((bool s) =>
+            Social.localUser.Authenticate((bool success) =>
             {
-                success = s;
                 if (success)
                 {
                     ObjectFactory.NewNote("Login Successful!");

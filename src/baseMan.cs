@@ -22,12 +22,8 @@ public class baseMan : MonoBehaviour {
         hudMan = FindObjectOfType<HudMan>();
     }
 
-	/// <summary>
-	/// Boundary alpha ends up at 0.2.
-	/// </summary>
 	void Start () {
-        float bTrans = 0.1f;
-        bTrans += 0.1f;
+        float bTrans = 0.2f;
 
         transform.parent.parent.FindChild("Shine/Main/Core").gameObject.GetComponent<SpriteRenderer>().color = coreColour;
 
