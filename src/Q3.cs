@@ -18,8 +18,7 @@ public class Q3 : QuestParent
     {
         if (invMan.loots[11].held > 0)
         {
-            // This does not cancel InvokeRepeating, so the check keeps running after the quest
-            // finishes.
+            // This does not cancel InvokeRepeating; Finish does.
             StopCoroutine("InvokedUpdate");
             Finish();
         }

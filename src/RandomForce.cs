@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Gives a single small counter-clockwise spin impulse when the object starts.
+/// Gives a single small clockwise spin impulse when the object starts.
 /// </summary>
 public class RandomForce : MonoBehaviour {
 
