@@ -36,7 +36,7 @@ public class FlightTests : GameTest
         Assert.True(Ship.thrustAmount > 0);
         Assert.True(Ship.GetComponent<Rigidbody2D>().velocity.magnitude > 1);
         Assert.Null(host.Pointer("release", "Touchstick/Stick"));
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.Equal(new Vector3(250, 250, 0), Part("Touchstick/Stick").position);
         Assert.Equal(0, Ship.thrustAmount);
     }
@@ -47,19 +47,19 @@ public class FlightTests : GameTest
         StartGame();
         Click("Tabs/BtnTab0");
         Click("TabSettings/BtnControls");
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         host.Pointer("drag", "Joystick/Stick", new Vector2(250, 400));
         Wait(0.5f);
         Assert.Equal(1, Ship.thrustAmount);
         Assert.True(Ship.GetComponent<Rigidbody2D>().velocity.y > 1);
         host.Pointer("drag", "Joystick/Stick", new Vector2(250, 100));
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.Equal(0, Ship.thrustAmount);
         host.Pointer("drag", "Joystick/Stick", new Vector2(400, 250));
         Wait(0.5f);
         Assert.True(Ship.transform.up.x > 0.1f);
         host.Pointer("release", "Joystick/Stick");
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.Equal(0, Ship.thrustAmount);
         Assert.Equal(new Vector3(250, 250, 0), Part("Joystick/Stick").position);
     }
@@ -69,7 +69,7 @@ public class FlightTests : GameTest
     {
         StartGame();
         Input.SetButton("Fire1", true);
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         BulletPhotonPulse[] bullets = Root.GetComponentsInChildren<BulletPhotonPulse>();
         Assert.Single(bullets);
         Assert.Equal(0.6f, bullets[0].transform.position.x, 3);
@@ -99,7 +99,7 @@ public class FlightTests : GameTest
         StartGame();
         Assert.Equal("0125", Text("GPSBase/Text"));
         Place(new Vector2(0, 10));
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.Equal("BASE", Text("GPSBase/Text"));
         Place(Scene.CorePositions[2] + new Vector2(0, 40));
         Wait(5);

@@ -14,16 +14,16 @@ public class HelperTests : GameTest
         Assert.True(Part("TabSettings/BtnEnd"));
         var hidden = new GameObject("Hidden");
         hidden.AddComponent<DisableOutsideEditor>();
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.False(hidden);
         Click("Play/BtnStart");
         Save.AlteredAntimatter = true;
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         var flicker = Find<CanvasGroup>("HUD/AlteredAntimatter");
         float lowest = 1;
         for (int i = 0; i < 1000; i++)
         {
-            Wait(0.02f);
+            Wait(Time.deltaTime);
             lowest = System.Math.Min(lowest, flicker.alpha);
         }
         Assert.InRange(lowest, 0.7f, 0.95f);
@@ -42,11 +42,11 @@ public class HelperTests : GameTest
         Wait(0.1f);
         Assert.All(thruster, r => Assert.True(r.enabled));
         host.Pointer("release", "Touchstick/Stick");
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.All(thruster, r => Assert.False(r.enabled));
         var explosion = (GameObject)Object.Instantiate(Ship.hitExplosionPrefab);
         var effect = explosion.GetComponentInChildren<ParticleMan>();
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         effect.ParticleStop();
         Assert.False(effect.GetComponent<ParticleSystem>().isPlaying);
         effect.ParticlePlay();

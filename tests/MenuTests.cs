@@ -138,7 +138,7 @@ public class MenuTests : GameTest
     {
         Click("Play/BtnFile1");
         Click("Play/BtnFile2");
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.Equal(new[] { "[NOW USING FILE 2]" }, Notes());
         Wait(1.2f);
         Assert.InRange(Part("NoteHolder").GetChild(0).GetComponent<UnityEngine.UI.Text>().color.a, 0.01f, 0.5f);

@@ -49,7 +49,7 @@ public class ShipTests : GameTest
         int credits = Save.current.credits;
         small.Health = 0;
         small.Health = 0; // a second hit in the same frame breaks nothing more
-        Wait(0.02f);
+        Wait(Time.deltaTime);
         Assert.False(small);
         Assert.Single(Object.FindObjectsOfType<ExplosionMan>());
         Assert.Equal(credits + (int)(mass * Mathf.Sqrt(400) / 80), Save.current.credits);

@@ -23,7 +23,7 @@ namespace UnityEngine
             get
             {
                 CircleCollider2D c = GetComponent<CircleCollider2D>();
-                return useAutoMass && c != null ? c.density * 3.14159265f * c.worldRadius * c.worldRadius : massField;
+                return useAutoMass && c != null ? c.density * System.MathF.PI * c.worldRadius * c.worldRadius : massField;
             }
             set { massField = value; }
         }
